@@ -99,7 +99,7 @@ public class DownloadZip : MonoBehaviour
     public void Unzip(string archiveFilenameIn, string password, string outFolder)
     {
         // This is a static setting, so it applies to every ZipFile opened afterwards.
-        ZipConstants.DefaultCodePage = 0;
+        ZipStrings.CodePage = 0;
         ZipFile zf = null;
         try
         {

@@ -132,6 +132,7 @@ public class Init : MonoBehaviour
 
     public void EnableMainscene(bool enable)
     {
+        mainscene.SetActive(enable);
     }
 
     // Update is called once per frame
