@@ -36,14 +36,13 @@ namespace UnityEngine
 
         static Host() => Device();
 
-        // An empty world and a new device.
+        // An empty world, unloaded as a scene is, and a new device.
         public static void Reset()
         {
-            foreach (GameObject g in World.objects) g.destroyed = true;
-            World.objects.Clear();
+            foreach (GameObject g in World.objects.Where(g => g.transform.parent == null).ToList()) World.Destroy(g);
+            World.FlushDestroy();
             World.coroutines.Clear();
             World.invokes.Clear();
-            World.FlushDestroy();
             Device();
         }
 
