@@ -5,6 +5,14 @@ class LowMemoryTrigger : MonoBehaviour {
 
 	public UnityEvent ExecuteOnLowMemory;
 
+	void OnEnable(){
+		Application.lowMemory += OnLowMemory;
+	}
+
+	void OnDisable(){
+		Application.lowMemory -= OnLowMemory;
+	}
+
 	/// <summary>
 	/// Runs every listener set in the inspector each time this is called.
 	/// </summary>
