@@ -68,7 +68,7 @@ public class Szene
         download.buttonDownload = Kind<Button>("Download", eintrag);
         download.buttonEnter = Kind<Button>("Betreten", eintrag);
         download.buttonEnter.gameObject.SetActive(false);
-        download.buttonEnter.onClick.AddListener(() => s.preview.OpenPreview(texte));
+        download.buttonEnter.onClick.AddListener(() => texte.projectPreview.OpenPreview(texte));
 
         ButtonDownload pruefen = eintrag.AddComponent<ButtonDownload>();
         pruefen.warnung = texte.warnung = Kind<Text>("Warnung", eintrag);

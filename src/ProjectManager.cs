@@ -75,7 +75,8 @@ public class ProjectManager : MonoBehaviour
 
     public void SavePrivivexOneFile(string code)
     {
-        File.WriteAllText(Directory.CreateDirectory(Ordner(code)).FullName + "/" + code + ".json", JsonUtility.ToJson(modelInfo));
+        Directory.CreateDirectory(Ordner(code));
+        File.WriteAllText(Ordner(code) + code + ".json", JsonUtility.ToJson(modelInfo));
     }
 
     IEnumerator ProcessModelFromCodeinput()
