@@ -14,7 +14,7 @@ namespace UnityEngine
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public enum ShadowQuality { Disable, HardOnly, All }
     public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
-    public enum KeyCode { None = 0, Space = 32, Escape = 27, A = 97, H = 104, R = 114, F1 = 282 }
+    public enum KeyCode { None = 0, Space = 32, Escape = 27, A = 97, H = 104 }
 
     public static class Application
     {
