@@ -37,11 +37,11 @@ public class ProjectManager : MonoBehaviour
         updateButton.SetActive(false);
         foreach (string dir in Directory.GetDirectories(Directory.CreateDirectory(Ordner(string.Empty)).FullName))
         {
-            string code = Path.GetFileName(dir);
-            if (File.Exists(Ordner(code) + code + ".json"))
+            string datei = Ordner(Path.GetFileName(dir)) + Path.GetFileName(dir);
+            if (File.Exists(datei + ".json"))
             {
-                FillPreviewTexte eintrag = AddEintrag(JsonUtility.FromJson<PrivivexOne>(File.ReadAllText(Ordner(code) + code + ".json")));
-                eintrag.GetComponent<DownloadZip>().buttonEnter.gameObject.SetActive(File.Exists(Ordner(code) + code + ".zip"));
+                FillPreviewTexte eintrag = AddEintrag(JsonUtility.FromJson<PrivivexOne>(File.ReadAllText(datei + ".json")));
+                eintrag.GetComponent<DownloadZip>().buttonEnter.gameObject.SetActive(File.Exists(datei + ".zip"));
             }
         }
         if (downloadDemos)
