@@ -28,17 +28,6 @@ public class OrbitTests : Welt
         Host.Frame();
     }
 
-    void Ziehe(int knopf, Vector3 von, Vector3 bis, int halten = 1)
-    {
-        Host.mousePosition = von;
-        Host.mouseButtons[knopf] = true;
-        Host.Frame();
-        Host.mousePosition = bis;
-        Host.Frame(halten);
-        Host.mouseButtons[knopf] = false;
-        Host.Frame();
-    }
-
     [Fact]
     public void Orbit_LinksZiehenDrehtBisZumBodenUndMitteZiehenVerschiebt()
     {

@@ -6,17 +6,6 @@ using Xunit;
 
 public class ProjektTests : Welt
 {
-    void Tippe(Vector3 von, Vector3 bis)
-    {
-        Host.mousePosition = von;
-        Host.mouseButtons[0] = true;
-        Host.Frame();
-        Host.mousePosition = bis;
-        Host.Frame();
-        Host.mouseButtons[0] = false;
-        Host.Frame();
-    }
-
     [Fact]
     public void Eintrag_KurzesTippenBetrittDasProjektUndMachtSeinenCodeAktuell()
     {
@@ -26,7 +15,7 @@ public class ProjektTests : Welt
         eintrag.buttonDownload.gameObject.SetActive(false);
         eintrag.buttonEnter.gameObject.SetActive(true);
 
-        Tippe(new Vector3(10, 10), new Vector3(12, 10));
+        Ziehe(0, new Vector3(10, 10), new Vector3(12, 10));
 
         Assert.True(s.preview.gameObject.activeSelf);
         Assert.Equal("ABC", ProjektPreview.currentCode);
@@ -43,11 +32,11 @@ public class ProjektTests : Welt
         int gedrueckt = 0;
         eintrag.buttonDownload.onClick.AddListener(() => gedrueckt++);
         s.menueBlack.SetActive(true);
-        Tippe(new Vector3(10, 10), new Vector3(10, 10));
+        Ziehe(0, new Vector3(10, 10), new Vector3(10, 10));
         Assert.Equal(0, gedrueckt);
 
         s.menueBlack.SetActive(false);
-        Tippe(new Vector3(10, 10), new Vector3(10, 10));
+        Ziehe(0, new Vector3(10, 10), new Vector3(10, 10));
         Assert.Equal(1, gedrueckt);
     }
 
@@ -58,15 +47,15 @@ public class ProjektTests : Welt
         Szene s = Starte();
         DeleteProject wischen = Hinzufuegen(s, "ABC").GetComponentInChildren<DeleteProject>();
 
-        Tippe(new Vector3(10, 10), new Vector3(-60, 10));
+        Ziehe(0, new Vector3(10, 10), new Vector3(-60, 10));
         Assert.False(wischen.isLeft);
         Assert.Equal(0, wischen.parent.localPosition.x);
 
-        Tippe(new Vector3(10, 10), new Vector3(-90, 10));
+        Ziehe(0, new Vector3(10, 10), new Vector3(-90, 10));
         Assert.True(wischen.isLeft);
         Assert.Equal(-150, wischen.parent.localPosition.x);
 
-        Tippe(new Vector3(-150, 10), new Vector3(-50, 10));
+        Ziehe(0, new Vector3(-150, 10), new Vector3(-50, 10));
         Assert.False(wischen.isLeft);
         Assert.Equal(0, wischen.parent.localPosition.x);
     }

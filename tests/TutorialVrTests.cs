@@ -45,16 +45,7 @@ public class TutorialVrTests : Welt
         return seiten;
     }
 
-    static void Wische(float von, float bis)
-    {
-        Host.mousePosition = new Vector3(von, 500);
-        Host.mouseButtons[0] = true;
-        Host.Frame();
-        Host.mousePosition = new Vector3(bis, 500);
-        Host.Frame();
-        Host.mouseButtons[0] = false;
-        Host.Frame(60);
-    }
+    static void Wische(float von, float bis) => Ziehe(0, new Vector3(von, 500), new Vector3(bis, 500), 1, 60);
 
     static bool[] Sichtbar(SwicthTutorialSite s) => s.stages.Select(st => st.gameobjects[0].activeSelf).ToArray();
 

@@ -86,6 +86,18 @@ public abstract class Welt : IDisposable
         return s.liste.GetChild(vorher).GetComponent<DownloadZip>();
     }
 
+    // A press with button knopf at von, moved to bis and held there for halten frames, released, then danach frames.
+    protected static void Ziehe(int knopf, Vector3 von, Vector3 bis, int halten = 1, int danach = 1)
+    {
+        Host.mousePosition = von;
+        Host.mouseButtons[knopf] = true;
+        Host.Frame();
+        Host.mousePosition = bis;
+        Host.Frame(halten);
+        Host.mouseButtons[knopf] = false;
+        Host.Frame(danach);
+    }
+
     protected static string Gespeichert(string code) => Path.Combine(Application.persistentDataPath, "projects", code);
 
     public void Dispose()
