@@ -89,6 +89,7 @@ public class DownloadZip : MonoBehaviour
 
         // The enter button and the saved record are only updated after unpacking returns.
         buttonEnter.gameObject.SetActive(true);
+        buttonDownload.gameObject.SetActive(false);
         GetComponent<FillPreviewTexte>().SetUpdateAvailableToFalseAndSavePrivivexOne();
 
     }

@@ -42,10 +42,12 @@ public class ProjectManager : MonoBehaviour
             {
                 FillPreviewTexte eintrag = AddEintrag(JsonUtility.FromJson<PrivivexOne>(File.ReadAllText(datei + ".json")));
                 eintrag.GetComponent<DownloadZip>().buttonEnter.gameObject.SetActive(File.Exists(datei + ".zip"));
+                eintrag.GetComponent<DownloadZip>().buttonDownload.gameObject.SetActive(!File.Exists(datei + ".zip") || eintrag.updated);
             }
         }
         if (downloadDemos)
         {
+            downloadDemos = false;
             FindObjectOfType<LoadBeispielprojekt>().LoadBeispiel();
         }
     }
@@ -137,6 +139,7 @@ public class ProjectManager : MonoBehaviour
                 modelInfo = neu;
                 SavePrivivexOneFile(neu.code);
                 eintrag.FillListviewTexts(neu);
+                eintrag.GetComponent<DownloadZip>().buttonDownload.gameObject.SetActive(true);
             }
         }
     }

@@ -16,6 +16,8 @@ public class ProjektPreview : MonoBehaviour
         currentCode = projekt.privivexOne.code;
         Screenshot.mdlLink = currentCode;
         CastShadows.projectChanged = true;
+        projekt.GetSavedStartposition();
+        FlyCamera.startposition = projekt.savedStartposition;
         gameObject.SetActive(true);
     }
 }

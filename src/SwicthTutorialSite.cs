@@ -67,16 +67,16 @@ public class SwicthTutorialSite : MonoBehaviour {
 						image.color = new Color(0,0,0, Mathf.Abs(alpha));
 						// There are 7 bars, indices 0 to 6; these bounds keep the neighbour
 						// indices inside that range.
-						if(currSite < 6)
+						if(currSite < 7)
 						balken[currSite].color = new Color(1,1,1, 1-Mathf.Abs(alpha) * 0.7f);
 						if(delta>0)
 						{
-							if(currSite <5)
+							if(currSite <6)
 							balken[currSite+1].color = new Color(1,1,1, 0.3f + Mathf.Abs(alpha) * 0.7f);
 						}
 						else
 						{
-							if(currSite > 0 && currSite <6)
+							if(currSite > 0 && currSite <7)
 							balken[currSite-1].color = new Color(1,1,1, 0.3f + Mathf.Abs(alpha) * 0.7f);
 						}
 
@@ -89,7 +89,7 @@ public class SwicthTutorialSite : MonoBehaviour {
 							{
 								bal.color = new Color(1,1,1, 0.3f);
 							}
-							if(currSite < 6)
+							if(currSite < 7)
 							balken[currSite].color = Color.white;
 
 							active = false;

@@ -143,7 +143,7 @@ public class FaqMailScreenshotTests : Welt
         Host.screenHeight = 48;
         Szene s = Szene.Baue();
         FillPreviewTexte eintrag = s.eintragVorlage.GetComponent<FillPreviewTexte>();
-        eintrag.privivexOne = new PrivivexOne { code = "ABC" };
+        eintrag.privivexOne = new PrivivexOne { code = "ABC", startPos = "" };
         s.preview.OpenPreview(eintrag);
         Screenshot shot = new GameObject("Kamera").AddComponent<Screenshot>();
         shot.screenShotURL = Url("upload");

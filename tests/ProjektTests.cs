@@ -7,20 +7,26 @@ using Xunit;
 public class ProjektTests : Welt
 {
     [Fact]
-    public void Eintrag_KurzesTippenBetrittDasProjektUndMachtSeinenCodeAktuell()
+    public void Eintrag_KurzesTippenBetrittDasGeladeneProjektUndMachtSeinenCodeUndStartAktuell()
     {
         Projekt("ABC", "Haus");
         Szene s = Starte();
         DownloadZip eintrag = Hinzufuegen(s, "ABC");
-        eintrag.buttonDownload.gameObject.SetActive(false);
-        eintrag.buttonEnter.gameObject.SetActive(true);
+        eintrag.buttonDownload.onClick.Invoke();
+        Assert.True(Host.RunUntil(() => eintrag.buttonEnter.gameObject.activeSelf));
+        int anfragen = Host.requests;
 
         Ziehe(0, new Vector3(10, 10), new Vector3(12, 10));
 
+        Assert.Equal(anfragen, Host.requests);
         Assert.True(s.preview.gameObject.activeSelf);
         Assert.Equal("ABC", ProjektPreview.currentCode);
         Assert.Equal("ABC", Screenshot.mdlLink);
         Assert.True(CastShadows.projectChanged);
+        FlyCamera flieger = new GameObject("Kamera").AddComponent<FlyCamera>();
+        flieger.controller = flieger.gameObject.AddComponent<CharacterController>();
+        flieger.ResetCameraDirectly();
+        Assert.Equal(new Vector3(1.5f, 0, 2.25f), flieger.transform.position);
     }
 
     [Fact]
@@ -113,6 +119,7 @@ public class ProjektTests : Welt
         FillPreviewTexte a = Hinzufuegen(s, "A").GetComponent<FillPreviewTexte>(), b = Hinzufuegen(s, "B").GetComponent<FillPreviewTexte>();
         RotateUpdatebutton knopf = Updateknopf(s);
         Projekt("A", "Neu");
+        a.GetComponent<DownloadZip>().buttonDownload.gameObject.SetActive(false);
         int anfragen = Host.requests;
 
         knopf.DoUpdate();
@@ -125,6 +132,7 @@ public class ProjektTests : Welt
         Assert.False(knopf.isUpdating);
         Assert.Equal(anfragen + 2, Host.requests);
         Assert.True(a.privivexOne.updateAvailable);
+        Assert.True(a.GetComponent<DownloadZip>().buttonDownload.gameObject.activeSelf);
         Assert.True(JsonUtility.FromJson<PrivivexOne>(File.ReadAllText(Gespeichert("A") + "/A.json")).updateAvailable);
         Assert.False(b.privivexOne.updateAvailable);
     }

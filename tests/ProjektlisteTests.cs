@@ -120,20 +120,32 @@ public class ProjektlisteTests : Welt
         Assert.Equal("Demo01", s.code.text);
         Assert.True(Host.RunUntil(() => s.liste.childCount == 1));
         Assert.Equal("Beispiel", s.liste.GetChild(0).GetComponent<FillPreviewTexte>().titel.text);
+
+        Object.Destroy(s.root);
+        Host.Frame();
+        int anfragen = Host.requests;
+        Szene wieder = Starte();
+        Assert.Equal(anfragen, Host.requests);
+        Assert.Equal(1, wieder.liste.childCount);
     }
 
     [Fact]
     public void Start_ListetDieGespeichertenProjekteWieder()
     {
-        Directory.CreateDirectory(Gespeichert("ALT"));
-        File.WriteAllText(Gespeichert("ALT") + "/ALT.json", JsonUtility.ToJson(new PrivivexOne { code = "ALT", title = "Altbau" }));
-        File.WriteAllText(Gespeichert("ALT") + "/ALT.zip", "");
+        foreach (string code in new[] { "ALT", "NEU" })
+        {
+            Directory.CreateDirectory(Gespeichert(code));
+            File.WriteAllText(Gespeichert(code) + "/" + code + ".json", JsonUtility.ToJson(new PrivivexOne { code = code, title = "Altbau", updateAvailable = code == "NEU" }));
+            File.WriteAllText(Gespeichert(code) + "/" + code + ".zip", "");
+        }
         Szene s = Starte();
 
-        DownloadZip eintrag = s.liste.GetChild(0).GetComponent<DownloadZip>();
-        Assert.Equal("ALT", eintrag.modelID);
-        Assert.Equal("Altbau", eintrag.GetComponent<FillPreviewTexte>().titel.text);
-        Assert.True(eintrag.buttonEnter.gameObject.activeSelf);
+        DownloadZip[] eintraege = s.liste.GetComponentsInChildren<DownloadZip>().OrderBy(e => e.modelID).ToArray();
+        Assert.Equal(new[] { "ALT", "NEU" }, eintraege.Select(e => e.modelID));
+        Assert.Equal("Altbau", eintraege[0].GetComponent<FillPreviewTexte>().titel.text);
+        Assert.True(eintraege[0].buttonEnter.gameObject.activeSelf);
+        Assert.False(eintraege[0].buttonDownload.gameObject.activeSelf);
+        Assert.True(eintraege[1].buttonDownload.gameObject.activeSelf);
         Assert.True(s.projectManager.updateButton.activeSelf);
     }
 

@@ -86,6 +86,8 @@ public class TutorialVrTests : Welt
         Assert.True(Sichtbar(seiten)[2]);
 
         seiten.LoadSpecificStage(6);
+        Wische(600, 550);
+        Assert.Equal(Color.white.a, seiten.balken[6].color.a);
         Wische(600, 500);
         Assert.Equal(1, PlayerPrefs.GetInt("TutorialDone"));
         Assert.Equal(2, Host.loadedScenes.Single());

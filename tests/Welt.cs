@@ -29,6 +29,7 @@ public abstract class Welt : IDisposable
         Inputmaster.xDist = Inputmaster.yDist = Inputmaster.zoomdelta = Inputmaster.addX = Inputmaster.addY = 0;
         OrbitCamera.blocked = FlyCamera.blocked = Move.anyMenueOpened = false;
         OrbitCamera.bodenhöhe = OrbitCamera.startheight = FlyCamera.minHeight = 0;
+        FlyCamera.startposition = Vector3.zero;
         Reticle.menueOpened = SpatialGUIMaster.isMaximized = false;
     }
 
