@@ -41,8 +41,10 @@ public class ProjectManager : MonoBehaviour
             if (File.Exists(datei + ".json"))
             {
                 FillPreviewTexte eintrag = AddEintrag(JsonUtility.FromJson<PrivivexOne>(File.ReadAllText(datei + ".json")));
-                eintrag.GetComponent<DownloadZip>().buttonEnter.gameObject.SetActive(File.Exists(datei + ".zip"));
-                eintrag.GetComponent<DownloadZip>().buttonDownload.gameObject.SetActive(!File.Exists(datei + ".zip") || eintrag.updated);
+                DownloadZip download = eintrag.GetComponent<DownloadZip>();
+                bool geladen = File.Exists(datei + ".zip");
+                download.buttonEnter.gameObject.SetActive(geladen);
+                download.buttonDownload.gameObject.SetActive(!geladen || eintrag.updated);
             }
         }
         if (downloadDemos)
