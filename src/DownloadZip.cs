@@ -53,7 +53,7 @@ public class DownloadZip : MonoBehaviour
         WWW www = new WWW(ProjectManager.urlBase + modelID + ProjectManager.urlDownload, null, headers);
         // The circle follows progress while the request runs. Anything above 0.98 is shown as full
         // so it does not stop just short of the end.
-        while (www.progress < 1)
+        while (!www.isDone)
         {
             loadingcircle.fillAmount = www.progress;
             if (www.progress > 0.98f)
@@ -68,6 +68,7 @@ public class DownloadZip : MonoBehaviour
         if (www.error != null)
         {
             Debug.Log(www.error);
+            www.Dispose();
         }
         else
         {

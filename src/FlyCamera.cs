@@ -100,12 +100,13 @@ using UnityEngine.UI;
                 connected = OVRInput.IsControllerConnected(OVRInput.Controller.LTouch) || OVRInput.IsControllerConnected(OVRInput.Controller.RTouch);
                 if (connected)
                 {
+                    Button selectedButton = EventSystem.current.currentSelectedGameObject ? EventSystem.current.currentSelectedGameObject.GetComponent<Button>() : null;
 
-                    // Y steps forward and X steps back unless a UI object is selected; then that
-                    // object's Button is clicked. The selected object must carry a Button.
+                    // Y steps forward and X steps back unless the selected UI object holds a
+                    // Button; then that Button is clicked.
                     if (OVRInput.GetDown(OVRInput.RawButton.Y, OVRInput.Controller.Active))
                     {
-                        if (EventSystem.current.currentSelectedGameObject)
+                        if (selectedButton)
                             EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
                         else
                         MoveOneStep(true);
@@ -114,49 +115,50 @@ using UnityEngine.UI;
 
                 if (OVRInput.GetDown(OVRInput.RawButton.X, OVRInput.Controller.Active))
                 {
-                    if (EventSystem.current.currentSelectedGameObject)
+                    if (selectedButton)
                         EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
                     else
                     MoveOneStep(false);
                 }
 
 
-                        // These buttons have no movement fallback and need a selected object
-                        // holding a Button.
-                        if (OVRInput.GetDown(OVRInput.Button.Start, OVRInput.Controller.Active))
+                        // These buttons have no movement fallback; they only click a selected
+                        // object's Button.
+                        if (OVRInput.GetDown(OVRInput.Button.Start, OVRInput.Controller.Active) && selectedButton)
                     {
                         print(EventSystem.current.currentSelectedGameObject.name);
                             EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
                     }
 
-                    if (OVRInput.GetDown(OVRInput.Button.PrimaryHandTrigger, OVRInput.Controller.Active))
+                    if (OVRInput.GetDown(OVRInput.Button.PrimaryHandTrigger, OVRInput.Controller.Active) && selectedButton)
                     {
                         print(EventSystem.current.currentSelectedGameObject.name);
                         EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
                     }
 
 
-                    if (OVRInput.GetDown(OVRInput.Button.PrimaryIndexTrigger, OVRInput.Controller.Active))
+                    if (OVRInput.GetDown(OVRInput.Button.PrimaryIndexTrigger, OVRInput.Controller.Active) && selectedButton)
                     {
                         print(EventSystem.current.currentSelectedGameObject.name);
                         EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
                     }
 
 
-                    if (OVRInput.GetDown(OVRInput.Button.SecondaryHandTrigger, OVRInput.Controller.Active))
+                    if (OVRInput.GetDown(OVRInput.Button.SecondaryHandTrigger, OVRInput.Controller.Active) && selectedButton)
                     {
                         print(EventSystem.current.currentSelectedGameObject.name);
                         EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
                     }
-                    if (OVRInput.GetDown(OVRInput.Button.SecondaryIndexTrigger, OVRInput.Controller.Active))
+                    if (OVRInput.GetDown(OVRInput.Button.SecondaryIndexTrigger, OVRInput.Controller.Active) && selectedButton)
                     {
                         print(EventSystem.current.currentSelectedGameObject.name);
                         EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
                     }
-                    // Set only while a Touch controller is connected; otherwise moveDirectionTemp
-                    // keeps its last value.
+                    // Taken from the axes only while a Touch controller is connected; otherwise the
+                    // camera comes to rest.
                     moveDirectionTemp = new Vector3(Input.GetAxis("Horizontal") , 0, Input.GetAxis("Vertical")) * 0.005f;
                 }
+                else moveDirectionTemp = Vector3.zero;
                 }
                 else
                 {

@@ -128,6 +128,13 @@ public class Init : MonoBehaviour
                 v.SetActive(false);
             }
         }
+        else if (Application.isEditor)
+        {
+            foreach (var v in activateIfEditor)
+            {
+                v.SetActive(true);
+            }
+        }
     }
 
     public void EnableMainscene(bool enable)

@@ -28,6 +28,7 @@ public class OpenMenue : MonoBehaviour {
     /// </summary>
     public void CallMenue(bool open)
     {
+		StopCoroutine("OpenMenu");
 		StartCoroutine("OpenMenu",open);
     }
 

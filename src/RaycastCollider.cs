@@ -32,6 +32,10 @@ public class RaycastCollider : MonoBehaviour {
             angle = 180 - Vector3.Angle(hit.normal, raycastDirection);
 
             if (Mathf.Abs(angle) < maxAngle && hit.transform != this.transform) {
+                // A collider still waiting for release is enabled again before the next is taken.
+                if (waitingToRelease) {
+                    hittenMeshcollider.enabled = true;
+                }
                 hittenMeshcollider = hit.transform.GetComponent<MeshCollider>();
                 hittenMeshcollider.enabled = false;
                 hitpoint = hit.point;

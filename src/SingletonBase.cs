@@ -29,6 +29,7 @@ public class SingletonBase<T> : MonoBehaviour where T : class {
 
     //override receiving the instance when it has been destroyed
     public virtual void OnDestroy() {
-        _Instance = null;
+        if (_Instance == this as T)
+            _Instance = null;
     }
 }

@@ -64,7 +64,7 @@ public class SpatialGUIMaster : MonoBehaviour {
 			else
 			{
 				if(!targeting)		
-				transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles.x,parentCamera.eulerAngles.y,transform.rotation.eulerAngles.z);
+				transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles.x,(Application.isEditor ? editorCamera : parentCamera).eulerAngles.y,transform.rotation.eulerAngles.z);
 			}
 		}
 	}

@@ -253,11 +253,33 @@ public class OrbitTests : Welt
         Host.PointerUp(panel.gameObject, new Vector2(700, 1220), 1);
         Host.touches[0] = Finger(0, 924, 950);
         Host.Frame();
+        float zuletzt = InputManager.normalizedDragDelta.x;
         Host.touches.Clear();
         Host.PointerUp(panel.gameObject, new Vector2(924, 950), 0);
-        Assert.True(InputManager.normalizedDragDelta.x < 0);
+        Assert.Equal(zuletzt * 0.1f, InputManager.normalizedDragDelta.x, 4);
         Host.Frame(80);
         Assert.Equal(0, InputManager.normalizedDragDelta.x, 4);
+
+        // Three fingers down and the first lifts: IDs 1 and 2 stay with two touches.
+        for (int id = 0; id < 3; id++)
+        {
+            Host.touches.Add(Finger(id, 500 + id * 50, 900));
+            Host.PointerDown(panel.gameObject, new Vector2(500 + id * 50, 900), id);
+        }
+        Host.touches.RemoveAt(0);
+        Host.PointerUp(panel.gameObject, new Vector2(500, 900), 0);
+        Host.Frame();
+    }
+
+    [Fact]
+    public void InputManager_MobilVerwirftJedeWeitereInstanz()
+    {
+        EingabeSzene(true);
+        new GameObject("Zweite").AddComponent<InputManager>();
+        Host.Frame();
+        InputManager dritte = new GameObject("Dritte").AddComponent<InputManager>();
+        Host.Frame();
+        Assert.False(dritte);
     }
 
     [Fact]

@@ -186,5 +186,12 @@ public class ProjektlisteTests : Welt
         Assert.True(pruefen.warnung.enabled);
         Assert.StartsWith("Keine Internetverbindung", pruefen.warnung.text);
         Assert.Equal(anfragen, Host.requests);
+
+        // Online again but the server is gone: both requests end and log their error.
+        Host.reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Server.Dispose();
+        int meldungen = Host.log.Count;
+        eintrag.buttonDownload.onClick.Invoke();
+        Assert.True(Host.RunUntil(() => Host.log.Count == meldungen + 2, 5));
     }
 }

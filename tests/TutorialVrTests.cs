@@ -230,6 +230,15 @@ public class TutorialVrTests : Welt
         Assert.True(Reticle.menueOpened);
         Host.Frame(30);
         Assert.False(Reticle.menueOpened || SpatialGUIMaster.isMaximized || oeffnen.menue3d.gameObject.activeSelf);
+
+        // Open, close and open again before each run ends: the last call wins.
+        oeffnen.CallMenue(true);
+        Host.Frame(10);
+        oeffnen.CallMenue(false);
+        Host.Frame(10);
+        oeffnen.CallMenue(true);
+        Host.Frame(120);
+        Assert.True(SpatialGUIMaster.isMaximized && oeffnen.menue3d.gameObject.activeSelf);
     }
 
     [Fact]

@@ -110,6 +110,7 @@ public class WalkTests : Welt
         Vector3 start = flieger.transform.position;
 
         OVRInput.held.Add(OVRInput.RawButton.Y);
+        OVRInput.held.Add(OVRInput.Button.Start);
         Host.Frame();
         Assert.Equal(1, flieger.transform.position.z - start.z, 2);
         OVRInput.held.Clear();
@@ -130,7 +131,23 @@ public class WalkTests : Welt
         Host.Frame();
         Assert.Equal(3, geklickt);
         Assert.Equal(0, flieger.transform.position.z - start.z, 2);
+
+        // A selected slider is no button, so X steps back.
+        EventSystem.current.SetSelectedGameObject(new GameObject("Regler").AddComponent<Slider>().gameObject);
+        OVRInput.held.Clear();
+        Host.Frame();
+        OVRInput.held.Add(OVRInput.RawButton.X);
+        Host.Frame();
+        Assert.Equal(-1, flieger.transform.position.z - start.z, 2);
+
+        // Moving sideways, the camera comes to rest once the controller is gone.
+        Host.axes["Horizontal"] = 1;
+        Host.Frame(5);
         OVRInput.connected.Clear();
+        Host.Frame(200);
+        Vector3 halt = flieger.transform.position;
+        Host.Frame(60);
+        Assert.True(Vector3.Distance(halt, flieger.transform.position) < 0.01f);
     }
 
     Move Geher()
@@ -220,6 +237,16 @@ public class WalkTests : Welt
         geher.transform.position = new Vector3(0, 1, -1);
         Host.Frame();
         Assert.True(wand.GetComponent<MeshCollider>().enabled);
+
+        // Turning from the near wall to a second one gives the first back.
+        geher.transform.position = new Vector3(0, 1, 0);
+        Host.Frame();
+        GameObject wand2 = Block("Wand2", new Vector3(0.8f, 1, 0), new Vector3(0.2f, 4, 4));
+        geher.transform.rotation = Quaternion.Euler(0, 90, 0);
+        Host.Frame();
+        geher.transform.position = new Vector3(0, 1, -5);
+        Host.Frame();
+        Assert.True(wand.GetComponent<MeshCollider>().enabled && wand2.GetComponent<MeshCollider>().enabled);
     }
 
     [Fact]

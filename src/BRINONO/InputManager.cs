@@ -154,11 +154,11 @@ namespace BRINONO
                     else
                     {
                         GetDragInertia();
+                        return;
                     }
                 }
             }
-            // GetDragInertia stops any running inertia first, so reaching it again after the call
-            // above restarts the inertia rather than stacking it.
+            // The last finger's release on mobile has started the inertia above and returned.
             GetDragInertia();
         }
 
@@ -193,6 +193,10 @@ namespace BRINONO
             {
                 // On mobile, zoom is cleared every frame and set only on frames with a pinch step.
                 zoomAxis = 0;
+                if (InputPanel == null)
+                {
+                    InputPanel = GetComponentInChildren<InputPanel>();
+                }
                 if (InputPanel.pointerIDs.Count == 0)
                 {
                     pointer0Pressed = false;
@@ -280,9 +284,12 @@ namespace BRINONO
                         pinchDistance = currentDistance;
                     }
                     // The origin follows the newest finger every frame, so dropping to one finger
-                    // continues without a jump.
-                    pointerXAxis = Input.GetTouch(InputPanel.pointerIDs[InputPanel.pointerIDs.Count() - 1]).position.x;
-                    pointerYAxis = Input.GetTouch(InputPanel.pointerIDs[InputPanel.pointerIDs.Count() - 1]).position.y;
+                    // continues without a jump. Its ID is a touch index only below touchCount.
+                    if (Input.touchCount > InputPanel.pointerIDs[InputPanel.pointerIDs.Count() - 1])
+                    {
+                        pointerXAxis = Input.GetTouch(InputPanel.pointerIDs[InputPanel.pointerIDs.Count() - 1]).position.x;
+                        pointerYAxis = Input.GetTouch(InputPanel.pointerIDs[InputPanel.pointerIDs.Count() - 1]).position.y;
+                    }
                 }
             }
             else

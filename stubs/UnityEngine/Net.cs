@@ -55,15 +55,16 @@ namespace UnityEngine
                     }
                     _bytes = memory.ToArray();
                     if (!response.IsSuccessStatusCode) _error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                    _progress = 1;
                 }
+                // A request that never got an answer keeps the progress it had.
                 catch (Exception e) { _error = e.Message; }
-                _progress = 1;
                 done = true;
             });
         }
 
         public bool isDone => done;
-        public float progress => done ? 1 : _progress;
+        public float progress => _progress;
         public string error => done ? _error : null;
         public byte[] bytes => _bytes;
         public string text => Encoding.UTF8.GetString(_bytes).TrimStart('\uFEFF');
