@@ -260,7 +260,7 @@ public class OrbitTests : Welt
         Host.Frame(80);
         Assert.Equal(0, InputManager.normalizedDragDelta.x, 4);
 
-        // Three fingers down and the first lifts: IDs 1 and 2 stay with two touches.
+        // Three fingers down and the first lifts: IDs 1 and 2 stay with two touches, and no frame throws.
         for (int id = 0; id < 3; id++)
         {
             Host.touches.Add(Finger(id, 500 + id * 50, 900));
