@@ -189,14 +189,16 @@ namespace BRINONO
         {
             check = normalizedDragDelta.x;
 
+            // Fetched again because OnDestroy of any instance nulls the shared static.
+            if (InputPanel == null)
+            {
+                InputPanel = GetComponentInChildren<InputPanel>();
+            }
+
             if (Init.isMobile)
             {
                 // On mobile, zoom is cleared every frame and set only on frames with a pinch step.
                 zoomAxis = 0;
-                if (InputPanel == null)
-                {
-                    InputPanel = GetComponentInChildren<InputPanel>();
-                }
                 if (InputPanel.pointerIDs.Count == 0)
                 {
                     pointer0Pressed = false;
@@ -294,12 +296,6 @@ namespace BRINONO
             }
             else
             {
-                // Fetched again because OnDestroy of any instance nulls the shared static.
-                if (InputPanel == null)
-                {
-                    InputPanel = GetComponentInChildren<InputPanel>();
-                }
-
                 if (InputPanel.pointerDown)
                 {
                     pointer0Pressed = Input.GetMouseButton(0);
