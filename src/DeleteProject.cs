@@ -10,7 +10,7 @@ public class DeleteProject : MonoBehaviour {
     float x;
     float y;
     float deltaX;
-    float temp;
+    float parentStartX;
     float deltaY;
     bool active;
     public bool isLeft;
@@ -18,15 +18,15 @@ public class DeleteProject : MonoBehaviour {
     public float threshold = 150;
     public Button buttonDownload;
     public Button buttonEnter;
-    float time1;
+    float pressTime;
     public GameObject projectpreview;
     public GameObject menueBlack;
 
     public void Init() {
         x = Input.mousePosition.x;
         y = Input.mousePosition.y;
-        temp = parent.localPosition.x;
-        time1 = Time.time;
+        parentStartX = parent.localPosition.x;
+        pressTime = Time.time;
         active = true;
     }
 
@@ -56,7 +56,7 @@ public class DeleteProject : MonoBehaviour {
             }
 
             if (sliding) {
-                parent.localPosition = new Vector3(deltaX + temp, parent.localPosition.y, 0);
+                parent.localPosition = new Vector3(deltaX + parentStartX, parent.localPosition.y, 0);
             }
 
             /// Button Released
@@ -64,7 +64,7 @@ public class DeleteProject : MonoBehaviour {
                 if (isLeft) {
                     if (Mathf.Abs(deltaX) < 2) {
                     } else if (Mathf.Abs(deltaX) < threshold / 2) {
-                        parent.localPosition = new Vector3(temp, parent.localPosition.y, 0);
+                        parent.localPosition = new Vector3(parentStartX, parent.localPosition.y, 0);
                     } else {
                         parent.anchoredPosition = new Vector2(0, 0);
                         isLeft = false;
@@ -73,10 +73,10 @@ public class DeleteProject : MonoBehaviour {
 
 
                     if (Mathf.Abs(deltaX) < threshold / 2) {
-                        parent.localPosition = new Vector3(temp, parent.localPosition.y, 0);
+                        parent.localPosition = new Vector3(parentStartX, parent.localPosition.y, 0);
 
                         /// Wenn der Finger kurz am Screen war, öffnen wir den Download/öffnen
-                        if (Time.time - time1 < 0.3f && Mathf.Abs(deltaY)<Screen.width*0.02f) {
+                        if (Time.time - pressTime < 0.3f && Mathf.Abs(deltaY)<Screen.width*0.02f) {
                             if (buttonDownload.gameObject.activeInHierarchy) {
                                 buttonDownload.onClick.Invoke();
                             } else if (buttonEnter.gameObject.activeInHierarchy) {
@@ -86,10 +86,10 @@ public class DeleteProject : MonoBehaviour {
                     } else {
 
                         if (Mathf.Abs(deltaY) < Screen.width * 0.2f) {
-                            parent.localPosition = new Vector3(temp -threshold, parent.localPosition.y, 0);
+                            parent.localPosition = new Vector3(parentStartX -threshold, parent.localPosition.y, 0);
                             isLeft = true;
                         } else {
-                            parent.localPosition = new Vector3(temp, parent.localPosition.y, 0);
+                            parent.localPosition = new Vector3(parentStartX, parent.localPosition.y, 0);
                         }
                     }
                 }
@@ -107,8 +107,8 @@ public class DeleteProject : MonoBehaviour {
         Directory.Delete(path, true);
 
         DirectoryInfo d = new DirectoryInfo(Application.persistentDataPath + "/projects/");
-        DirectoryInfo[] useless = d.GetDirectories();
-        if (useless.Length == 0) {
+        DirectoryInfo[] projectFolders = d.GetDirectories();
+        if (projectFolders.Length == 0) {
             ProjectManager.instance.updateButton.SetActive(false);
         }
 

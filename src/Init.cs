@@ -154,10 +154,10 @@ public class Init : MonoBehaviour
 
     void SetDragThreshold()
     {
-        // Despite the name, this is the longer screen side in pixels. For example, 1920 × 0.015 =
+        // 1.5% of the longer screen side in pixels. For example, 1920 × 0.015 =
         // 28.8, which truncates to a 28 px drag threshold.
-        int dpi = (Screen.width > Screen.height) ? Screen.width : Screen.height;
-        EventSystem.current.pixelDragThreshold = (int)(0.015f * dpi);
+        int longerScreenside = (Screen.width > Screen.height) ? Screen.width : Screen.height;
+        EventSystem.current.pixelDragThreshold = (int)(0.015f * longerScreenside);
     }
 
     void GetSystemInfo()

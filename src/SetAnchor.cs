@@ -5,7 +5,7 @@ public class SetAnchor : MonoBehaviour {
     public RectTransform rectTransform;
     public float aspectRatio;
     public bool ipad;
-    bool temp;
+    bool lastIpad;
 
     [Space(10)]
     public Vector2 anchorMin;
@@ -40,11 +40,11 @@ public class SetAnchor : MonoBehaviour {
         // not match.
         ipad = Mathf.Abs(aspectRatio  - 0.75f) < 0.03f;
         
-        // Anchors are applied only when the detected layout changes. temp starts false, so on a
+        // Anchors are applied only when the detected layout changes. lastIpad starts false, so on a
         // non-pad screen the scene values stay until the pad layout has been used once.
-        if(temp != ipad)
+        if(lastIpad != ipad)
         {
-            temp = ipad;
+            lastIpad = ipad;
         }
         else
         {
