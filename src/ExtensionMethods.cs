@@ -61,15 +61,13 @@ public static class ExtensionMethods
     public static string RemoveIllegalFileNameChars(this string str)
     {
         char[] invalidChars = Path.GetInvalidFileNameChars();
-        string fixedString = new string(str.Where(x => !invalidChars.Contains(x)).ToArray());
-        return fixedString;
+        return new string(str.Where(x => !invalidChars.Contains(x)).ToArray());
     }
 
     public static string RemoveIllegalPathNameChars(this string str)
     {
         char[] invalidChars = Path.GetInvalidPathChars();
-        string fixedString = new string(str.Where(x => !invalidChars.Contains(x)).ToArray());
-        return fixedString;
+        return new string(str.Where(x => !invalidChars.Contains(x)).ToArray());
     }
 
 	/// <summary>

@@ -58,7 +58,7 @@ public class FillPreviewTexte : MonoBehaviour
         versio = (k1.version != string.Empty)? "Version: " + k1.version + "    ": string.Empty;
 
         // size_packed is in bytes: 5242880 / 1048576 gives "Zip: 5.0MB   ".
-        string zipSize = (k1.model_available) ? "Zip: " + ((float)k1.size_packed / 1048576f).ToString("F1") + "MB   " : string.Empty;
+        string zipSize = (k1.model_available) ? "Zip: " + (k1.size_packed / 1048576f).ToString("F1") + "MB   " : string.Empty;
         code = "Link: " + k1.code + "    ";
 
 

@@ -134,8 +134,7 @@ public class Inputmaster : MonoBehaviour
     /// </summary>
     public Vector2 center(Vector2 p1, Vector2 p2)
     {
-        Vector2 center = p1 + 0.5f * (p2 - p1);
-        return center;
+        return p1 + 0.5f * (p2 - p1);
     }
 
     public void AddX(float newDist)

@@ -46,7 +46,7 @@ public class RotateObjectByTouch : MonoBehaviour {
     }
 
     public void SetBackToOriginalSize() {
-        target.localScale = scalevector * 1;
+        target.localScale = scalevector;
         zoom = -1;
     }
 

@@ -35,7 +35,7 @@ public class SetAnchor : MonoBehaviour {
 
     void SetRectTrans()
     {
-        aspectRatio = (float)Screen.width / ((float)Screen.height);
+        aspectRatio = (float)Screen.width / Screen.height;
         // True only near a 3:4 portrait ratio, e.g. 1536x2048 gives 0.75. The landscape 1.33 does
         // not match.
         ipad = Mathf.Abs(aspectRatio  - 0.75f) < 0.03f;

@@ -246,10 +246,10 @@ namespace BRINONO
                         // gives 500 / 2073600 × 1000 ≈ 0.24.
                         float currentDistance = (Vector2.Distance(touchZero.position, touchOne.position) / (Screen.height * Screen.width)) * 1000;
 
-                        bool touchZeroWentRight = Input.GetTouch(0).deltaPosition.x > 0 ? true : false;
-                        bool touchZeroWentUp = Input.GetTouch(0).deltaPosition.y > 0 ? true : false;
-                        bool touchOneWentRight = Input.GetTouch(1).deltaPosition.x > 0 ? true : false;
-                        bool touchOneWentUp = Input.GetTouch(1).deltaPosition.y > 0 ? true : false;
+                        bool touchZeroWentRight = Input.GetTouch(0).deltaPosition.x > 0;
+                        bool touchZeroWentUp = Input.GetTouch(0).deltaPosition.y > 0;
+                        bool touchOneWentRight = Input.GetTouch(1).deltaPosition.x > 0;
+                        bool touchOneWentUp = Input.GetTouch(1).deltaPosition.y > 0;
 
                         // Both fingers moving the same way on both axes counts as a two-finger
                         // pan. Any other combination counts as a pinch.
