@@ -135,7 +135,7 @@ public class SwicthTutorialSite : MonoBehaviour {
 		if(currSite < 7)
 		balken[currSite].color = Color.white;
 		else if(currSite == 7)
-		balken[6].color = new Color(1,1,1,1);
+		balken[6].color = Color.white;
 		
 		if(currSite <7 )
 		{
