@@ -107,7 +107,7 @@ using UnityEngine.UI;
                     if (OVRInput.GetDown(OVRInput.RawButton.Y, OVRInput.Controller.Active))
                     {
                         if (selectedButton)
-                            EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
+                            selectedButton.onClick.Invoke();
                         else
                         MoveOneStep(true);
                     }
@@ -116,7 +116,7 @@ using UnityEngine.UI;
                 if (OVRInput.GetDown(OVRInput.RawButton.X, OVRInput.Controller.Active))
                 {
                     if (selectedButton)
-                        EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
+                        selectedButton.onClick.Invoke();
                     else
                     MoveOneStep(false);
                 }
@@ -127,32 +127,32 @@ using UnityEngine.UI;
                         if (OVRInput.GetDown(OVRInput.Button.Start, OVRInput.Controller.Active) && selectedButton)
                     {
                         print(EventSystem.current.currentSelectedGameObject.name);
-                            EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
+                            selectedButton.onClick.Invoke();
                     }
 
                     if (OVRInput.GetDown(OVRInput.Button.PrimaryHandTrigger, OVRInput.Controller.Active) && selectedButton)
                     {
                         print(EventSystem.current.currentSelectedGameObject.name);
-                        EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
+                        selectedButton.onClick.Invoke();
                     }
 
 
                     if (OVRInput.GetDown(OVRInput.Button.PrimaryIndexTrigger, OVRInput.Controller.Active) && selectedButton)
                     {
                         print(EventSystem.current.currentSelectedGameObject.name);
-                        EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
+                        selectedButton.onClick.Invoke();
                     }
 
 
                     if (OVRInput.GetDown(OVRInput.Button.SecondaryHandTrigger, OVRInput.Controller.Active) && selectedButton)
                     {
                         print(EventSystem.current.currentSelectedGameObject.name);
-                        EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
+                        selectedButton.onClick.Invoke();
                     }
                     if (OVRInput.GetDown(OVRInput.Button.SecondaryIndexTrigger, OVRInput.Controller.Active) && selectedButton)
                     {
                         print(EventSystem.current.currentSelectedGameObject.name);
-                        EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
+                        selectedButton.onClick.Invoke();
                     }
                     // Taken from the axes only while a Touch controller is connected; otherwise the
                     // camera comes to rest.
